@@ -87,7 +87,7 @@ namespace torneTec.Visualization.Layouter
             {
                 // find the topmost instrument region
                 // prefer ResizeBorder regions of selected instruments
-                var hitInstruments = this.Container_Int.SelectionTree.Stab(point.X, point.X);
+                var hitInstruments = this.Container_Int.SelectionTree.Stab(point.X, point.Y);
 
                 // special handling for selected instruments: The border region
                 // is mor important than the inner region.
