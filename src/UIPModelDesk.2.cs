@@ -144,6 +144,7 @@ namespace torneTec.Visualization.Layouter
                 case InstrRegionType.CaptionBottom:
                 case InstrRegionType.CaptionBottomLeft:
                 case InstrRegionType.CaptionTopMiddle:
+                case InstrRegionType.CaptionTopRight:
                 case InstrRegionType.CaptionBottomMiddle:
                 case InstrRegionType.CaptionBottomRight:
                     instrumentRegion = InstrRegionType.CaptionTop;

@@ -125,6 +125,7 @@ namespace torneTec.Visualization
         CaptionTop,
         CaptionTopLeft,
         CaptionTopMiddle,
+        CaptionTopRight,
         CaptionBottom,
         CaptionBottomLeft,
         CaptionBottomMiddle,
