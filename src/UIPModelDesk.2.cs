@@ -7,7 +7,7 @@ namespace torneTec.Visualization.Layouter
     using torneTec.ModelDesk.PlotManagerInterfaces;
 
     /// <summary>
-    /// Implements ModeBase interface.
+    /// Mouse and context-menu mode of the layouter, built on ModeBase.
     /// </summary>
     public class UIPModelDesk : ModeBase
     {
@@ -51,14 +51,14 @@ namespace torneTec.Visualization.Layouter
             region = InstrRegionType.Inside;
 
             // First check only the selected instruments in selection order
-            bool _checkSelectedElementsFirstAndFirstOnly =
+            bool checkSelectedElementsFirstAndFirstOnly =
                 !(this.StateReference.DraggingInsideContainer
                 || this.StateReference.DragStarted
                 || this.StateReference.CurrentRubberBand != null);
             retVal = this.QueryHitPointRecursive(
                 this.Container_Int.ToplevelInstruments,
                 point,
-                _checkSelectedElementsFirstAndFirstOnly,
+                checkSelectedElementsFirstAndFirstOnly,
                 ref region);
 
             // resizable for selected instruments only
@@ -67,15 +67,15 @@ namespace torneTec.Visualization.Layouter
             // The selected-first rule stays on only when the hit is on a selected instrument (or
             // on nothing) and the process control allows resizing it. When it stays on, the border
             // search below is enabled.
-            if (_checkSelectedElementsFirstAndFirstOnly)
+            if (checkSelectedElementsFirstAndFirstOnly)
             {
                 if ((selInstr != null) && !selInstr.IsSelected())
                 {
-                    _checkSelectedElementsFirstAndFirstOnly = false;
+                    checkSelectedElementsFirstAndFirstOnly = false;
                 }
                 else if (this.InstrumentationProcessControl != null)
                 {
-                    _checkSelectedElementsFirstAndFirstOnly = this.InstrumentationProcessControl.IsResizingAllowed(selInstr);
+                    checkSelectedElementsFirstAndFirstOnly = this.InstrumentationProcessControl.IsResizingAllowed(selInstr);
                 }
             }
 
@@ -90,14 +90,14 @@ namespace torneTec.Visualization.Layouter
                 var hitInstruments = this.Container_Int.SelectionTree.Stab(point.X, point.Y);
 
                 // special handling for selected instruments: The border region
-                // is mor important than the inner region.
+                // is more important than the inner region.
                 for (int i = hitInstruments.Count - 1; i >= 0; --i)
                 {
                     var ic = hitInstruments[i];
 
                     // Skip the already checked instrument select or not to allow selection
                     // of multiple instruments and resizing by one mouse click.
-                    if (!ReferenceEquals(selInstr, ic) && _checkSelectedElementsFirstAndFirstOnly)
+                    if (!ReferenceEquals(selInstr, ic) && checkSelectedElementsFirstAndFirstOnly)
                     {
                         // only for selected instruments at first
                         if (ic.ResizeBorder != null)
@@ -153,8 +153,6 @@ namespace torneTec.Visualization.Layouter
                     instrumentRegion = InstrRegionType.CaptionLeft;
                     break;
             }
-
-            return;
         }
 
         /// <summary>
@@ -241,10 +239,10 @@ namespace torneTec.Visualization.Layouter
         }
 
         /// <summary>
-        /// Removes tool stips recursivly.
+        /// Removes tool strip items recursively.
         /// </summary>
         /// <param name="parentText">The parent text.</param>
-        /// <param name="items">Tool stip items to process.</param>
+        /// <param name="items">Tool strip items to process.</param>
         private void RemoveToolStripItemsRecursively(string parentText, ToolStripItemCollection items)
         {
             if (items != null)
@@ -268,7 +266,7 @@ namespace torneTec.Visualization.Layouter
                     {
                         // Items are collected and removed after the loop, because changing the
                         // collection while enumerating it throws an InvalidOperationException.
-                        toBeRemovedItems.Add(item); // Would raise an exception when executed here, therefor remove afterwards...
+                        toBeRemovedItems.Add(item); // Would raise an exception when executed here, therefore remove afterwards...
                     }
                 }
 
@@ -280,7 +278,7 @@ namespace torneTec.Visualization.Layouter
         }
 
         /// <summary>
-        /// Removes obsoleted separators recursively.
+        /// Removes obsolete separators recursively.
         /// </summary>
         /// <param name="items">Tool strip items.</param>
         private void RemoveObsoleteSeparatorsRecursively(ToolStripItemCollection items)
