@@ -70,7 +70,7 @@ namespace torneTec.Visualization.Layouter
         }
 
         /// <summary>
-        /// Gets data version requirement strenth.
+        /// Gets data version requirement strength.
         /// </summary>
         public int DataVersionRequirementStrength
         {
@@ -155,7 +155,7 @@ namespace torneTec.Visualization.Layouter
         }
 
         /// <summary>
-        /// Gets document falgs extension.
+        /// Gets document flags extension.
         /// </summary>
         public int DocumentFlagsExt
         {
@@ -178,7 +178,7 @@ namespace torneTec.Visualization.Layouter
         }
 
         /// <summary>
-        /// Get document tab context menu entries.
+        /// Gets document window settings.
         /// </summary>
         /// <param name="settings">The settings.</param>
         /// <param name="initial">Is initial.</param>
@@ -443,7 +443,7 @@ namespace torneTec.Visualization.Layouter
         /// <param name="guid">The guid.</param>
         /// <param name="parentObject">The parent object.</param>
         /// <returns>Automation object.</returns>
-        public object GetAutomationInterfaceImpl(System.Guid guid, object parentObject)
+        public object GetAutomationInterfaceImpl(Guid guid, object parentObject)
         {
             return null;
         }
@@ -456,13 +456,12 @@ namespace torneTec.Visualization.Layouter
         {
             // Only hosts that implement ISpServiceProvider get the RedBorderInfo service; any
             // other provider is ignored without error.
-            ISpServiceProvider p = serviceProvider as ISpServiceProvider;
-            if (p != null)
+            ISpServiceProvider spServiceProvider = serviceProvider as ISpServiceProvider;
+            if (spServiceProvider != null)
             {
-                RedBorderInfo inf = new RedBorderInfo();
                 // The service is registered under the GUID of the RedBorderInfo type, so consumers
                 // must look it up with that same GUID.
-                p.RegisterService(inf, typeof(RedBorderInfo).GUID);
+                spServiceProvider.RegisterService(new RedBorderInfo(), typeof(RedBorderInfo).GUID);
             }
         }
 
@@ -587,7 +586,7 @@ namespace torneTec.Visualization.Layouter
         /// <param name="version">Version to check.</param>
         /// <param name="productInfo">Product info.</param>
         /// <returns>Supported or not.</returns>
-        public bool LayoutVersionSupported(int version, ref System.String productInfo)
+        public bool LayoutVersionSupported(int version, ref string productInfo)
         {
             // Every layout version is accepted, and productInfo is left unchanged. The two checks
             // below behave the same way.
@@ -600,7 +599,7 @@ namespace torneTec.Visualization.Layouter
         /// <param name="version">Version to check.</param>
         /// <param name="productInfo">Product info.</param>
         /// <returns>Supported or not.</returns>
-        public bool LayoutContentVersionSupported(int version, ref System.String productInfo)
+        public bool LayoutContentVersionSupported(int version, ref string productInfo)
         {
             return true;
         }
@@ -611,7 +610,7 @@ namespace torneTec.Visualization.Layouter
         /// <param name="version">Version to check.</param>
         /// <param name="productInfo">Product info.</param>
         /// <returns>Supported or not.</returns>
-        public bool InstrumentListVersionSupported(int version, ref System.String productInfo)
+        public bool InstrumentListVersionSupported(int version, ref string productInfo)
         {
             return true;
         }
@@ -636,16 +635,16 @@ namespace torneTec.Visualization.Layouter
         public void RegisterInstrumentSettingsUDO(IDSUserDataManager userDataManager, Guid[] udoGUIDs)
         {
             // udoGUIDs must not be null; an empty array registers nothing.
-            foreach (Guid g in udoGUIDs)
+            foreach (Guid udoGUID in udoGUIDs)
             {
                 // Braces are added so the key has the "{xxxxxxxx-...}" form, since Guid.ToString()
                 // gives the plain "D" form without them.
-                string c = "{" + g.ToString() + "}";
+                string key = "{" + udoGUID.ToString() + "}";
                 // Registration at experiment scope is tried first. Only when it returns null does
                 // the GUID fall back to global scope.
-                if (userDataManager.RegisterUserData(DataModeType.Experiment, c) == null)
+                if (userDataManager.RegisterUserData(DataModeType.Experiment, key) == null)
                 {
-                    IDSUserDataInternal data = userDataManager.RegisterUserData(DataModeType.Global, c);
+                    IDSUserDataInternal data = userDataManager.RegisterUserData(DataModeType.Global, key);
                     // Only the first global registration that implements
                     // IInstrumentDefaultsInternal is kept. The field is static, so it is shared by
                     // all instances and is never replaced once set.
